@@ -382,8 +382,7 @@ public class PuzzlePanel : MonoBehaviour
         }
         else
         {
-            // The English branch reuses the Chinese guide text.
-            guidText.text = "1.点击钱堆，选择一叠钱; \n 2.点击目标钱堆，这一叠钱将会移动到那个钱堆; \n 3.同样颜色的钱堆叠整齐则过关。\n ";
+            guidText.text = "1.Tap a pile of cash to pick up a stack; \n 2.Tap the target pile, and the stack moves onto it; \n 3.Stack each colour neatly to pass.\n ";
         }
         guidGroupGo.SetActive(true);
     }

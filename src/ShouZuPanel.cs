@@ -130,7 +130,7 @@ public class ShouZuPanel : MonoBehaviour
     }
 
     /// <summary>
-    /// Alternates between heading for 1 and 0; each leg lasts a random 0.5 to 1.4 seconds
+    /// Alternates between heading for 1 and 0; each leg lasts a random 0.5 to 1.5 seconds
     /// (RandomInt(5, 15) / 10).
     /// </summary>
     IEnumerator barMoveAni()

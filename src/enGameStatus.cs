@@ -1,0 +1,6 @@
+public enum enGameStatus
+{
+    Game,
+    //当天的K线结束
+    GameEnd,
+}
