@@ -3,7 +3,7 @@
 using System;
 
 Scene.Build();
-Console.WriteLine("commands: tap OBJECT METHOD [NUMBER] | wait SECONDS | look [OBJECT] | quit");
+Console.WriteLine(Scene.help);
 string line;
 while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
 {

@@ -10,6 +10,8 @@ using UnityEngine.UI;
 
 public static class Scene
 {
+    public const string help = "commands: tap OBJECT METHOD [NUMBER] | wait SECONDS | look [OBJECT] | quit";
+
     /// <summary>
     /// Builds a new scene around a GameManager and runs its first frame.
     /// </summary>
@@ -123,12 +125,13 @@ public static class Scene
             case "tap" when words.Length >= 3:
                 return Tap(words[1..]);
         }
-        return "commands: tap OBJECT METHOD [NUMBER] | wait SECONDS | look [OBJECT] | quit\n";
+        return help + "\n";
     }
 
     static string Tap(string[] words)
     {
-        bool hasNumber = words.Length > 2 && int.TryParse(words[^1], out _);
+        int number = 0;
+        bool hasNumber = words.Length > 2 && int.TryParse(words[^1], out number);
         int methodAt = words.Length - (hasNumber ? 2 : 1);
         string name = string.Join(' ', words[..methodAt]);
         GameObject gameObject = Find(name);
@@ -138,7 +141,7 @@ public static class Scene
         {
             MethodInfo method = component.GetType().GetMethod(words[methodAt], hasNumber ? new[] { typeof(int) } : Type.EmptyTypes);
             if (method == null) continue;
-            method.Invoke(component, hasNumber ? new object[] { int.Parse(words[^1]) } : null);
+            method.Invoke(component, hasNumber ? new object[] { number } : null);
             PlayerLoop.Frame();
             return "";
         }
