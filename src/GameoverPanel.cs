@@ -138,9 +138,8 @@ public class GameoverPanel : MonoBehaviour
 
     void ShowFinishGroup()
     {
-        // This tests moneyCount while the caller tested totalZiChanCount, so when the two disagree
-        // neither text is set and the previous texts stay visible.
-        if (CommonDefine.moneyCount >= CommonDefine.finishiMoneyCount)
+        // Tests the same total assets as the caller, so each ending gets its own texts.
+        if (CommonDefine.totalZiChanCount >= CommonDefine.finishiMoneyCount)
         {
             if (CommonDefine.isChinese)
             {
@@ -156,7 +155,7 @@ public class GameoverPanel : MonoBehaviour
             }
 
         }
-        else if (CommonDefine.moneyCount <= CommonDefine.poChanMoneyCount)
+        else if (CommonDefine.totalZiChanCount <= CommonDefine.poChanMoneyCount)
         {
             if (CommonDefine.isChinese)
             {

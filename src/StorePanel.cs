@@ -17,10 +17,9 @@ public class StorePanel : MonoBehaviour
 
     public void InitStorePanelContent()
     {
-        // Width margin is half the difference, but the height term halves only the screen height,
-        // so the two axes are not computed alike.
+        // Each margin is half the difference between the map and the screen on that axis.
         float additionWidth = (mapWidth - GameManager.gameManagerInstace.screenWidth) / 2f;
-        float additionHeight = mapHeight - GameManager.gameManagerInstace.screenHeight / 2f;
+        float additionHeight = (mapHeight - GameManager.gameManagerInstace.screenHeight) / 2f;
         contentRectTransform.offsetMax = new Vector2(-additionWidth, -additionHeight);
         contentRectTransform.offsetMin = new Vector2(additionWidth, additionHeight);
         // sizeDelta is set after the offsets and overrides the size they implied.

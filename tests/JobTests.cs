@@ -178,6 +178,15 @@ public class JobTests
         CommonDefine.moneyCount = CommonDefine.finishiMoneyCount;
         PlayRound();
         Assert.Equal("I'm a multimillionaire! ", game.gameoverPanel.finishTitleText.text);
+
+        // A property, not money, carries the total assets to the finish.
+        Run("tap gameoverPanel OnRestartButtonClick");
+        game.gameoverPanel.finishTitleText.text = "";
+        CommonDefine.moneyCount = CommonDefine.finishiMoneyCount;
+        Buy(7);
+        PlayRound();
+        Assert.True(CommonDefine.moneyCount < CommonDefine.finishiMoneyCount);
+        Assert.Equal("I'm a multimillionaire! ", game.gameoverPanel.finishTitleText.text);
     }
 
     [Fact]
@@ -186,6 +195,7 @@ public class JobTests
         Run("tap gamePanel ShowGamePanel");
         Run("tap storePanel ShowStorePanel");
         StorePanel store = game.storePanel;
+        Assert.Equal(new Vector2(8000 - 1080, 8000 - 1920), store.contentRectTransform.sizeDelta);
         Assert.All(store.listShangPin, shangPin => Assert.Equal(Color.black, shangPin.thisImage.color));
         Assert.All(store.listShangPin, shangPin => Assert.True(shangPin.worningImage.gameObject.activeSelf));
 
