@@ -220,6 +220,7 @@ public class PuzzlePanel : MonoBehaviour
         CommonDefine.totalShouRu_LiCai += jiangLiCount * 2;
         CommonDefine.SaveMoneyCount();
 
+        GameManager.gameManagerInstace.gamePanel.CheckThisDayOver();
         GameManager.gameManagerInstace.gamePanel.ShowGamePanel();
         if (CommonDefine.isChinese)
         {
