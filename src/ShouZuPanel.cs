@@ -94,7 +94,7 @@ public class ShouZuPanel : MonoBehaviour
     {
         // Bar value 0..1 maps to a multiplier of 0.5..1.5; e.g. value 0.8 on 1000 estimated rent
         // gives 1300.
-        currenBiLi = bar.value + 0.5f;
+        currenBiLi = bar.value + minX;
         currentZuJin = (long)(currenBiLi * totalZuJin);
 
         if (CommonDefine.isChinese)
